@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Xunit;
 
@@ -32,21 +33,18 @@ namespace Etabs.Sdk.Tests
             };
             var ctx = new ControlContext { Inputs = values, Settings = values };
 
-            Assert.Equal(3, ctx.InputNumber("int"));
-            Assert.Equal(2.5, ctx.InputNumber("double"));
-            Assert.Equal(1234, ctx.InputNumber("text"));
-            Assert.Equal(1.5, ctx.InputNumber("float"));
-            Assert.Equal(7, ctx.InputNumber("bool", 7));
-            Assert.Equal(7, ctx.InputNumber("word", 7));
-            Assert.Equal(7, ctx.InputNumber("null", 7));
-            Assert.Equal(7, ctx.InputNumber("missing", 7));
-
-            Assert.Equal(3, ctx.GetNumber("int"));
-            Assert.Equal(2.5, ctx.GetNumber("double"));
-            Assert.Equal(1234, ctx.GetNumber("text"));
-            Assert.Equal(7, ctx.GetNumber("bool", 7));
-            Assert.Equal(7, ctx.GetNumber("word", 7));
-            Assert.Equal(7, ctx.GetNumber("missing", 7));
+            // InputNumber and GetNumber each convert by the same rules.
+            foreach (var read in new Func<string, double, double>[] { ctx.InputNumber, ctx.GetNumber })
+            {
+                Assert.Equal(3, read("int", 7));
+                Assert.Equal(2.5, read("double", 7));
+                Assert.Equal(1234, read("text", 7));
+                Assert.Equal(1.5, read("float", 7));
+                Assert.Equal(7, read("bool", 7));
+                Assert.Equal(7, read("word", 7));
+                Assert.Equal(7, read("null", 7));
+                Assert.Equal(7, read("missing", 7));
+            }
         }
 
         [Fact]

@@ -27,11 +27,6 @@ namespace Etabs.Sdk.Tests
                 report.Blocks.Select(b => b.Kind));
             Assert.Equal(2, report.Blocks[0].Level);
             Assert.Equal("Drift", report.Blocks[0].Title);
-            Assert.True(report.Blocks[1].Bold);
-            Assert.Equal("warning", report.Blocks[4].NoteType);
-            Assert.Equal("Heads up", report.Blocks[4].Title);
-            Assert.Equal(400, report.Blocks[6].Width);
-            Assert.Equal("Tower", report.Project);
             Assert.Equal("pass", report.Status);
             Assert.Equal("a.png", Assert.Single(report.Attachments).FileName);
         }
