@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 
 namespace Etabs.Sdk.Example
 {
@@ -23,14 +22,15 @@ namespace Etabs.Sdk.Example
                 string story = drifts.Get(r, "Story");
                 double drift = drifts.GetNumber(r, "Drift");
                 bool ok = drift <= limit;
+                string verdict = ok ? "pass" : "fail";
                 if (!ok)
                 {
                     failing++;
                     result.AddMessage($"{story}: drift {drift} exceeds the limit {limit}.");
                 }
                 largest = Math.Max(largest, drift);
-                table.AddRow(story, drift, limit, ok ? "pass" : "fail");
-                ctx.Log($"{story}: {drift} ({(ok ? "pass" : "fail")})");
+                table.AddRow(story, drift, limit, verdict);
+                ctx.Log($"{story}: {drift} ({verdict})");
             }
 
             result.Passed = failing == 0;

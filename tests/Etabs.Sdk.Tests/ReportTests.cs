@@ -59,9 +59,7 @@ namespace Etabs.Sdk.Tests
         [Fact]
         public void ValuesBecomeInvariantText()
         {
-            var culture = System.Globalization.CultureInfo.CurrentCulture;
-            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
-            try
+            Culture.Under("fr-FR", () =>
             {
                 var report = new Report().Indicator("Ratio", 0.25, "pass").Indicator("None", null);
                 var cell = ReportCell.If(false, 1.5);
@@ -72,11 +70,7 @@ namespace Etabs.Sdk.Tests
                 Assert.Equal("1.5", cell.Text);
                 Assert.Equal("fail", cell.Status);
                 Assert.Equal("pass", ReportCell.If(true, "x").Status);
-            }
-            finally
-            {
-                System.Globalization.CultureInfo.CurrentCulture = culture;
-            }
+            });
         }
 
         [Fact]

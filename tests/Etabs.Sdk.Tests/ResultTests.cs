@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using Xunit;
 
 namespace Etabs.Sdk.Tests
@@ -70,18 +69,12 @@ namespace Etabs.Sdk.Tests
         [Fact]
         public void AddRowWritesInvariantTextAndNullAsEmpty()
         {
-            var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-            try
+            Culture.Under("de-DE", () =>
             {
                 var table = new ResultTable("t", "a").AddRow(0.5, 1500.25, null, 3).AddRow(null);
                 Assert.Equal(new[] { "0.5", "1500.25", "", "3" }, table.Rows[0]);
                 Assert.Empty(table.Rows[1]);
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
-            }
+            });
         }
 
         [Fact]
