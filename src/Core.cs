@@ -434,12 +434,20 @@ namespace Etabs.Sdk
             // comes back empty instead of throwing.
             var result = new Table { Name = System.IO.Path.GetFileNameWithoutExtension(path) };
             if (!System.IO.File.Exists(path)) return result;
-            string[] lines = System.IO.File.ReadAllLines(path, System.Text.Encoding.UTF8);
-            if (lines.Length == 0) return result;
+            var lines = new List<string>();
+            foreach (string line in System.IO.File.ReadAllLines(path, System.Text.Encoding.UTF8))
+            {
+                // Write quotes a cell that holds a line break, so while the quotes read so far
+                // are unbalanced the next line belongs to the same cell; it rejoins with "\n".
+                if (lines.Count > 0 && lines[lines.Count - 1].Count(ch => ch == '"') % 2 == 1)
+                    lines[lines.Count - 1] += "\n" + line;
+                else lines.Add(line);
+            }
+            if (lines.Count == 0) return result;
             // The first line is always the header. Every later non-blank line becomes a row, and
             // row lengths are not checked against the header.
             result.Columns.AddRange(SplitLine(lines[0], separator));
-            for (int i = 1; i < lines.Length; i++)
+            for (int i = 1; i < lines.Count; i++)
             {
                 if (string.IsNullOrWhiteSpace(lines[i])) continue;
                 result.Rows.Add(SplitLine(lines[i], separator));

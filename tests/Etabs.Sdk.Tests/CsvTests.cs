@@ -23,6 +23,7 @@ namespace Etabs.Sdk.Tests
                 var table = new Table("t", new[] { "Name", "Note;s", "Value" });
                 table.AddRow(Tricky);
                 table.AddRow("plain", "", "1.5");
+                table.AddRow("two\nlines", "\"q\"\n\nx", "2");
                 Csv.Write(path, table, separator);
                 var back = Csv.Read(path, separator);
 
