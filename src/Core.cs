@@ -321,14 +321,14 @@ namespace Etabs.Sdk
     /// <summary>Named table of results from ETABS.</summary>
     public class Table
     {
-        /// <summary>
-        /// Columns and Rows are never null here, so unlike ResultTable the members below need no
-        /// null checks.
-        /// </summary>
         public string Name { get; set; }
         public List<string> Columns { get; private set; }
         public List<string[]> Rows { get; private set; }
 
+        /// <summary>
+        /// Columns and Rows are never null here, so unlike ResultTable the members below need no
+        /// null checks.
+        /// </summary>
         public Table()
         {
             Columns = new List<string>();

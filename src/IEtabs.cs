@@ -17,11 +17,11 @@ namespace Etabs.Sdk
         object Application { get; }
 
         /// <summary>Table from the ETABS database by name.</summary>
-        Table GetTable(string tableName);
-        /// <summary>
+        /// <remarks>
         /// Tables from GetTable look up columns ignoring case and give empty text for missing
         /// cells, so header capitalisation need not match.
-        /// </summary>
+        /// </remarks>
+        Table GetTable(string tableName);
         IList<string> GetTableNames();
         IList<string> GetStories();
         IList<string> GetLoadCases();
